@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Net;
 using GoogleMobileAds.Api;
 using OnePF;
+using GooglePlayGames;
 using Holoville.HOTween;
 using System.Collections;
 using System.Collections.Generic;
