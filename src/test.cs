@@ -205,9 +205,8 @@ public class test : MonoBehaviour {
 			// autoClickPower 50% gives 1 × 10 × 2 / 100 = 0.2, which floors to 0. Defence is not
 			// subtracted here.
 			double goldPerSecond = Math.Max (0, Math.Floor (3000/skills["autoClickFaster"].Effect*Math.Min (stones[currentStone].Hp,pickaxePower*(skills["autoClickPower"].Effect/100))*stones[currentStone].Value/stones[currentStone].Hp));
-			// lastTimePaused is only set in OnApplicationPause, so right after launch this is the
-			// time since startup.
-			double goldGathered = Math.Floor(Time.realtimeSinceStartup-lastTimePaused)*goldPerSecond;
+			// Seconds away: the NTP time at this start less the one saved at the last quit or pause.
+			double goldGathered = (adManager.use.startingTimeNtp-lastTime)*goldPerSecond;
 			if (goldGathered>0)
 			{
 				money+=goldGathered;
@@ -341,7 +340,7 @@ public class test : MonoBehaviour {
 		}
 		// The remove-ads button is only offered when no full unlock is stored and the ad manager
 		// reports the unlock as Failed.
-		if (!PlayerPrefs.HasKey("full_app") && adManager.use.fullApp==adManager.adStatus.Failed)
+		if (!PlayerPrefs.HasKey("fullApp") && adManager.use.fullApp==adManager.adStatus.Failed)
 		{
 			StartCoroutine(ShowRemoveAdsButton());
 		}
@@ -967,7 +966,7 @@ public class test : MonoBehaviour {
 			}
 			if (item.name =="helpBtn")
 			{
-				yield return StartCoroutine(HOTween.To (helpMenu.transform, 
+				yield return StartCoroutine(HOTween.To (skillMenu.transform, 
 				                                      0.5f, 
 				                                      new TweenParms().Prop("localPosition",new Vector3(0,0,0))
 				                                      ).WaitForCompletion()); 
@@ -993,7 +992,7 @@ public class test : MonoBehaviour {
 			}
 			if(item.name =="storeBtn")
 			{
-				yield return StartCoroutine(HOTween.To (skillMenu.transform, 
+				yield return StartCoroutine(HOTween.To (helpMenu.transform, 
 				                                      0.5f, 
 				                                      new TweenParms().Prop("localPosition",new Vector3(0,0,0))
 				                                      ).WaitForCompletion());
@@ -1007,7 +1006,7 @@ public class test : MonoBehaviour {
 			}
 			if (item.name =="skillsBtn")
 			{
-				yield return StartCoroutine(HOTween.To (skillMenu.transform, 
+				yield return StartCoroutine(HOTween.To (helpMenu.transform, 
 				                                      0.5f, 
 				                                      new TweenParms().Prop("localPosition",new Vector3(0,0,0))
 				                                      ).WaitForCompletion()); 
@@ -1047,7 +1046,7 @@ public class test : MonoBehaviour {
 			}
 			if (item.name =="helpBtn")
 			{
-				yield return StartCoroutine(HOTween.To (helpMenu.transform, 
+				yield return StartCoroutine(HOTween.To (storeMenu.transform, 
 				                                      0.5f, 
 				                                      new TweenParms().Prop("localPosition",new Vector3(0,0,0))
 				                                      ).WaitForCompletion()); 
@@ -1103,9 +1102,9 @@ public class test : MonoBehaviour {
 		
 		maxMoney+=stones[currentStone].Value;
 		System.Random random = new System.Random();
-		// With "full_app" the gem chance is Effect / 1000 per kill (Effect 20 → 2%). Without it
+		// With "fullApp" the gem chance is Effect / 1000 per kill (Effect 20 → 2%). Without it
 		// the chance is a fifth of that (0.4%).
-		if (PlayerPrefs.HasKey("full_app"))
+		if (PlayerPrefs.HasKey("fullApp"))
 		{
 			double n = random.NextDouble();
 			if (n*1000<skills["gemFinder"].Effect){
@@ -1198,7 +1197,7 @@ public class test : MonoBehaviour {
 		case "gemIdler":
 			break;
 		case "idlePower":
-			skills[selectedSkill].Effect*=2;
+			skills[selectedSkill].Effect+=2;
 			skills[selectedSkill].Cost = Math.Floor (skills[selectedSkill].Cost*13.2+skills[selectedSkill].Rank*30000);
 			break;
 		case "gemWaster":
@@ -1366,7 +1365,7 @@ public class test : MonoBehaviour {
 				// list must hold exactly 51 entries when this runs.
 				for (int i=51;i<=currentStone;i++)
 				{
-					int temp = currentStone-49;
+					int temp = i-49;
 					double value;
 					double hp = Math.Round(stones[i-1].Hp*1.2);
 					double defence;
@@ -1433,7 +1432,7 @@ public class test : MonoBehaviour {
 		}
 		// The right arrow only appears once the current stone has been killed at least once,
 		// because levelUnlocked is set to index + 1 on a kill.
-		if (currentStone<stones.Count-1 && levelUnlocked>currentStone)
+		if (levelUnlocked>currentStone)
 		{
 			rightArrow.SetActive (true);
 		}
