@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -16,6 +17,23 @@ public static class Game
         if (prefs != null) File.WriteAllText(PlayerPrefs.path = Path.GetTempFileName(), prefs);
         PlayerPrefs.Load();
         Output(() => Player.Start(scene));
+    }
+
+    /// <summary>Starts the logo scene on the save of a first run, with these "key=value" changes.</summary>
+    public static void StartSaved(params string[] changes)
+    {
+        Start();
+        Do("wait 0.1", "quit");
+        Dictionary<string, string> prefs = File.ReadAllLines(PlayerPrefs.path).Where(l => !l.StartsWith("lastTime="))
+            .ToDictionary(l => l.Split('=')[0], l => l.Substring(l.IndexOf('=') + 1));
+        foreach (string change in changes) prefs[change.Split('=')[0]] = change.Split('=')[1];
+        Start("logo", string.Join("\n", prefs.Select(p => p.Key + "=" + p.Value)));
+    }
+
+    /// <summary>A value of the save file as the game last wrote it.</summary>
+    public static string Saved(string key)
+    {
+        return File.ReadAllLines(PlayerPrefs.path).Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).FirstOrDefault();
     }
 
     /// <summary>Runs the commands and returns what the game and the player printed.</summary>
