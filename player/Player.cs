@@ -37,6 +37,7 @@ public static class Player
                 {
                     GUI.pressed = arg;
                     Engine.Frame();
+                    Engine.Frame();
                 }
                 break;
             case "wait":

@@ -12,23 +12,23 @@ public class MenuTests
         Game.Start();
         Game.Do("wait 3");
         Assert.Contains("[Sign Out]", Game.Do("gui"));
-        Game.Do("gui Sign Out", "wait 0.1");
+        Game.Do("gui Sign Out");
         string panel = Game.Do("gui");
         Assert.Contains("Google Play Services: Signing out.", panel);
         Assert.Contains("[Authenticate]", panel);
-        Game.Do("gui Authenticate", "wait 0.1");
+        Game.Do("gui Authenticate");
         panel = Game.Do("gui");
         Assert.Contains("Google Play Services: Successfully authenticated", panel);
         Assert.Contains("[Sign Out]", panel);
 
-        Game.Do("gui Clean Debug Text", "wait 0.1");
+        Game.Do("gui Clean Debug Text");
         Assert.DoesNotContain("billingSupportedEvent", Game.Do("gui"));
-        Game.Do("gui Purchase Test Item", "gui Purchase real managed Item", "gui Purchase real unmanaged Item", "gui Purchase full_app", "wait 0.1");
+        Game.Do("gui Purchase Test Item", "gui Purchase real managed Item", "gui Purchase real unmanaged Item", "gui Purchase full_app");
         panel = Game.Do("gui");
         foreach (string sku in new[] { "android.test.purchased", "test_managed", "test_unmanaged", "full_app" })
             Assert.Contains("purchaseFailedEvent: unpaid: " + sku + " was not bought", panel);
 
-        Game.Do("gui Show Debug Info", "wait 0.1");
+        Game.Do("gui Show Debug Info");
         Assert.Equal("[Show Debug Info]", Game.Do("gui").Trim());
     }
 
