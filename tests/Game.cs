@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -24,10 +23,10 @@ public static class Game
     {
         Start();
         Do("wait 0.1", "quit");
-        Dictionary<string, string> prefs = File.ReadAllLines(PlayerPrefs.path).Where(l => !l.StartsWith("lastTime="))
-            .ToDictionary(l => l.Split('=')[0], l => l.Substring(l.IndexOf('=') + 1));
-        foreach (string change in changes) prefs[change.Split('=')[0]] = change.Split('=')[1];
-        Start("logo", string.Join("\n", prefs.Select(p => p.Key + "=" + p.Value)));
+        PlayerPrefs.SetString("lastTime", "-1");
+        foreach (string change in changes) PlayerPrefs.SetString(change.Split('=')[0], change.Split('=')[1]);
+        PlayerPrefs.Save();
+        Start("logo", null);
     }
 
     /// <summary>A value of the save file as the game last wrote it.</summary>
