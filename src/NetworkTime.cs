@@ -15,7 +15,7 @@ public class NetworkTime {
             byte[] ntpData = new byte[48];
             ntpData[0] = 0x1B;
 
-            Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            using Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             socket.Connect(new IPEndPoint(addresses[0], 123));
             socket.ReceiveTimeout = 5000;
             socket.Send(ntpData);

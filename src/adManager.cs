@@ -225,7 +225,7 @@ public class adManager : MonoBehaviour
 
             IPEndPoint ipEndPoint = new IPEndPoint(addresses[0], 123);
 
-            Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            using Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             socket.Connect(ipEndPoint);
             socket.ReceiveTimeout = 5000;
             socket.Send(ntpData);
@@ -557,6 +557,7 @@ public class adManager : MonoBehaviour
         {
             admobBanner.Destroy();
             admobBanner = null;
+            admobBannerStatus = adStatus.Failed;
         }
 
         if (revmobBannerStatus == adStatus.Succeed)

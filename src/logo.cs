@@ -21,6 +21,7 @@ public class logo : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(Input.GetMouseButtonDown(0)) {
+			enabled = false;
 			StartCoroutine (StartGame ());
 		}
 

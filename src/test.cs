@@ -1619,7 +1619,7 @@ public class test : MonoBehaviour {
 		}
 		
 		
-		System.Random randomModifier = new System.Random();
+		System.Random randomModifier = random;
 		// The roll is 0..1 plus blacksmithSkill Effect / 100, so each rank shifts the quality roll
 		// up by 0.01. The same number also scales damage below.
 		double randomModifierNumber = randomModifier.NextDouble () + skills["blacksmithSkill"].Effect/100;
@@ -1672,7 +1672,7 @@ public class test : MonoBehaviour {
 			*Math.Pow (1.3,pickType));
 		
 		double upgrades = 0;
-		System.Random tempGenerator = new System.Random();
+		System.Random tempGenerator = random;
 		// Each round adds one "+" with probability expectedSkill[tier] + blacksmithExpertise
 		// Effect / 100. Tiers past the table use its last entry.
 		while (tempGenerator.NextDouble()<expectedSkill[Math.Min(pickType,expectedSkill.Length-1)] + skills["blacksmithExpertise"].Effect/100)

@@ -53,10 +53,11 @@ public static class Game
     static string Output(Action action)
     {
         StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
+        TextWriter console = Console.Out, errors = Console.Error;
         Console.SetOut(output);
+        Console.SetError(output);
         try { action(); }
-        finally { Console.SetOut(console); }
+        finally { Console.SetOut(console); Console.SetError(errors); }
         return output.ToString();
     }
 }

@@ -46,6 +46,7 @@ public class MenuTests
         Assert.Null(Game.Find("topBanner"));
         Assert.Null(Game.Find("bottomBanner"));
         Assert.DoesNotContain("interstitial", Game.Do("wait 160"));
+        Assert.DoesNotContain("Exception", Game.Do("tap storeBtn", "wait 0.6", "tap restoreBtn", "wait 0.1"));
 
         Game.Do("quit");
         Game.Start("logo", null);

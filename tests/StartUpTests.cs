@@ -55,8 +55,9 @@ public class StartUpTests
         Game.Do("wait 0.5");
         Assert.Equal("Tap to start", Game.Shown("tapToStartTxt"));
 
-        Game.Do("tap logoSprite", "wait 0.4");
+        Game.Do("tap logoSprite", "tap logoSprite", "wait 0.4");
         Assert.Equal("Poo", Game.Shown("stoneNameText"));
+        Assert.Equal(1, Engine.Objects.Count(o => o.name == "stoneNameText"));
         Assert.Null(Game.Find("tapToStartTxt"));
         Assert.Matches(@"scale 0\.[3-6]", Game.Shown("logoSprite"));
         Game.Do("wait 1.5");
