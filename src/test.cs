@@ -1619,10 +1619,9 @@ public class test : MonoBehaviour {
 		}
 		
 		
-		System.Random randomModifier = random;
 		// The roll is 0..1 plus blacksmithSkill Effect / 100, so each rank shifts the quality roll
 		// up by 0.01. The same number also scales damage below.
-		double randomModifierNumber = randomModifier.NextDouble () + skills["blacksmithSkill"].Effect/100;
+		double randomModifierNumber = random.NextDouble () + skills["blacksmithSkill"].Effect/100;
 		
 		// The low checks come first and the high checks run in descending order. A roll between
 		// 0.35 and 0.65 gets no modifier.
@@ -1672,10 +1671,9 @@ public class test : MonoBehaviour {
 			*Math.Pow (1.3,pickType));
 		
 		double upgrades = 0;
-		System.Random tempGenerator = random;
 		// Each round adds one "+" with probability expectedSkill[tier] + blacksmithExpertise
 		// Effect / 100. Tiers past the table use its last entry.
-		while (tempGenerator.NextDouble()<expectedSkill[Math.Min(pickType,expectedSkill.Length-1)] + skills["blacksmithExpertise"].Effect/100)
+		while (random.NextDouble()<expectedSkill[Math.Min(pickType,expectedSkill.Length-1)] + skills["blacksmithExpertise"].Effect/100)
 		{			
 			upgrades++;
 		}
