@@ -256,7 +256,7 @@ public class test : MonoBehaviour {
 				if(success)
 				{
 					// report score
-					Social.ReportScore(Convert.ToInt64(maxMoney), "LEADERBOARD_MONEY_ID", (bool didReportScore) => {
+					Social.ReportScore(Convert.ToInt64(maxMoney), leaderboardIDS["money"], (bool didReportScore) => {
 						
 						return;
 					});
@@ -275,7 +275,7 @@ public class test : MonoBehaviour {
 		else
 		{
 			// report score
-			Social.ReportScore(Convert.ToInt64(maxMoney), "LEADERBOARD_MONEY_ID", (bool didReportScore) => {
+			Social.ReportScore(Convert.ToInt64(maxMoney), leaderboardIDS["money"], (bool didReportScore) => {
 				
 				return;
 			});
@@ -832,7 +832,7 @@ public class test : MonoBehaviour {
 					adManager.use.DisplayMessage("Google Play Services log-in: " + (success?"Authenticated":"Failed"));
 					if(success)
 					{
-						Social.ReportScore(Convert.ToInt64(maxMoney), "LEADERBOARD_MONEY_ID", (bool didReportScore) => {
+						Social.ReportScore(Convert.ToInt64(maxMoney), leaderboardIDS["money"], (bool didReportScore) => {
 							
 							return;
 						});
@@ -861,7 +861,7 @@ public class test : MonoBehaviour {
 			}
 			else
 			{
-				Social.ReportScore(Convert.ToInt64(maxMoney), "LEADERBOARD_MONEY_ID", (bool didReportScore) => {
+				Social.ReportScore(Convert.ToInt64(maxMoney), leaderboardIDS["money"], (bool didReportScore) => {
 					
 					return;
 				});
