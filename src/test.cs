@@ -1127,14 +1127,14 @@ public class test : MonoBehaviour {
 		DisplayStone ();
 
 		UpdateSkills ();
-		ReportInecrementalAchievements ();
+		ReportIncrementalAchievements ();
 		
 	}
 
 	/// <summary>
 	/// Every kill adds one step to every listed achievement, and only while signed in.
 	/// </summary>
-	private void ReportInecrementalAchievements()
+	private void ReportIncrementalAchievements()
 	{
 		if(Social.localUser.authenticated)
 		{
