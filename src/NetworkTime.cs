@@ -5,7 +5,7 @@ using System.Net.Sockets;
 public class NetworkTime {
 
     /// <summary>
-    /// Asks pool.ntp.org as adManager.Start does. Returns the seconds since 1900, the unit of
+    /// Asks pool.ntp.org for the time. Returns the seconds since 1900, the unit of
     /// adManager.startingTimeNtp, or -1 when no answer comes.
     /// </summary>
     public static long GetNetworkTime()

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using System.Net.Sockets;
-using System.Net;
 using GoogleMobileAds.Api;
 using OnePF;
 using GooglePlayGames;
@@ -218,26 +216,7 @@ public class adManager : MonoBehaviour
     {
         #region TrueTime
 
-        try {
-            IPAddress[] addresses = Dns.GetHostAddresses("pool.ntp.org");
-            byte[] ntpData = new byte[48];
-            ntpData[0] = 0x1B;
-
-            IPEndPoint ipEndPoint = new IPEndPoint(addresses[0], 123);
-
-            using Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            socket.Connect(ipEndPoint);
-            socket.ReceiveTimeout = 5000;
-            socket.Send(ntpData);
-            socket.Receive(ntpData);
-            socket.Close();
-
-            ulong intPart = (ulong)ntpData[40] << 24 | (ulong)ntpData[41] << 16 | (ulong)ntpData[42] << 8 | (ulong)ntpData[43];
-
-            startingTimeNtp = (long)intPart;
-        } catch(Exception) {
-            startingTimeNtp = -1;
-        }
+        startingTimeNtp = NetworkTime.GetNetworkTime();
 
         #endregion
 
